@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class StateCredits : Process
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+        
+    }
+}

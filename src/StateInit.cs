@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class StateInit : Process
+{
+    [SerializeField] private StateMachine.STATE targetState;
+
+    [SerializeField] private GameObject logo;
+    void Start()
+    {
+        // The logo grows from zero size over one second.
+        iTween.ScaleFrom(logo, new Vector3(0, 0, 0), 1.0f);
+    }
+
+    void Update()
+    {
+        
+    }
+
+    public void OnClickStart()
+    {
+        StateMachine.Instance.SetState(targetState);
+    }
+
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class StatePlay : Process
+{
+    void OnEnable()
+    {
+        // Enabling can happen before GameManager exists, in which case the reset is skipped.
+        if(GameManager.Instance == null)
+        {
+            return;
+        }
+        GameManager.Instance.ResetGame();
+    }
+
+    void Update()
+    {
+        
+    }
+
+    public void LoadMainMenu()
+    {
+        StateMachine.Instance.SetState(StateMachine.STATE.MENU);
+    }
+
+    void OnDisable()
+    {
+        // Leaving play stops GameManager coroutines such as a running screen shake.
+        GameManager.Instance.StopAllCoroutines();
+    }
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class StateSettings : Process
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
