@@ -14,7 +14,6 @@ public static class Program
 {
     public static void Main()
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Engine.LoadScene(Scene.Build);
         Engine.Frame();
         Console.Write(Show());

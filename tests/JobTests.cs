@@ -57,6 +57,7 @@ public class JobTests : GameTest
         Wait(1.1f);
         Assert.Equal(1, Find("case 3").transform.localScale.x, 2);
         Assert.StartsWith("screen: Menu ", Do("press back"));
+        Assert.False(cells.gameObject.activeInHierarchy);
     }
 
     [Fact]
