@@ -262,26 +262,29 @@ public class JobTests : GameTest
     public void J10_Eater_pulls_pins_and_eats_a_donut_then_rests()
     {
         Play();
-        var eater = Find("donut eater");
+        var eater = Find("donut eater").transform;
         var donut = Donuts[0];
-        donut.transform.position = eater.transform.position + new Vector3(2.2f, 0, 0);
+        donut.transform.position = eater.position + new Vector3(2.2f, 0, 0);
         Wait(1);
-        Assert.Equal(eater.transform.position, donut.transform.position);
+        Assert.Equal(eater.position, donut.transform.position);
         Assert.True(eater.GetComponent<Animator>().GetBool("isEating"));
-        Wait(4);
+        Wait(3);
+        Assert.True(donut);
+        for (int i = 0; i < 120 && donut; i++) Engine.Frame();
         Assert.False(donut);
         Assert.Equal(11, Donuts.Count);
 
+        // Seven seconds pass before the eater takes another donut.
         var next = Donuts[0];
-        next.transform.position = eater.transform.position + new Vector3(2.2f, 0, 0);
-        Wait(5);
-        Assert.Equal(eater.transform.position.x + 2.2f, next.transform.position.x, 2);
-        Wait(2);
-        next.transform.position = new Vector3(10, 0, -10);
-        Wait(0.1f);
-        next.transform.position = eater.transform.position + new Vector3(2.2f, 0, 0);
+        Wait(5.5f);
+        next.transform.position = eater.position + new Vector3(2.2f, 0, 0);
         Wait(1);
-        Assert.Equal(eater.transform.position, next.transform.position);
+        Assert.Equal(eater.position.x + 2.2f, next.transform.position.x, 2);
+        next.transform.position = new Vector3(10, 0, -10);
+        Wait(1);
+        next.transform.position = eater.position + new Vector3(2.2f, 0, 0);
+        Wait(1);
+        Assert.Equal(eater.position, next.transform.position);
     }
 
     [Fact]
