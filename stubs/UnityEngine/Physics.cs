@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public class Rigidbody : Component
     {
@@ -62,7 +62,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point;
         public float distance;
         public Collider collider;
         public Transform transform => collider.transform;
@@ -96,7 +95,7 @@ namespace UnityEngine
                 if (across > r * r) continue;
                 float distance = along - (float)System.Math.Sqrt(r * r - across);
                 if (distance < 0 || distance >= hitInfo.distance) continue;
-                hitInfo = new RaycastHit { point = ray.origin + ray.direction * distance, distance = distance, collider = c };
+                hitInfo = new RaycastHit { distance = distance, collider = c };
             }
             return hitInfo.collider != null;
         }
