@@ -177,7 +177,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8a_Bouncy_lasts_fifty_hits_and_bounces_more()
+    public void J8a_Bouncy_lasts_fifty_hits_then_defaults_return()
     {
         var donut = Coat("bouncy dispenser");
         Park(Donuts[2]);
