@@ -33,7 +33,7 @@ namespace UnityEngine
         public float orthographicSize = 5;
         public int pixelWidth = 800, pixelHeight = 600;
 
-        public static Camera main => Engine.objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => Engine.Active<Camera>().FirstOrDefault();
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {

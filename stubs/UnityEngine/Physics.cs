@@ -78,15 +78,13 @@ namespace UnityEngine
     {
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-        static Collider[] Colliders() => Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Collider>()).ToArray();
-
         public static Collider[] OverlapSphere(Vector3 position, float radius) =>
-            Colliders().Where(c => Vector3.Distance(c.transform.position, position) < radius + c.WorldRadius).ToArray();
+            Engine.Active<Collider>().Where(c => Vector3.Distance(c.transform.position, position) < radius + c.WorldRadius).ToArray();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit { distance = maxDistance };
-            foreach (var c in Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (var c in Engine.Active<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
             {
                 // Nearest crossing of the ray with the collider's sphere.
                 var toCenter = c.transform.position - ray.origin;
@@ -103,13 +101,13 @@ namespace UnityEngine
         internal static void Step()
         {
             float dt = Time.fixedDeltaTime;
-            foreach (var body in Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Rigidbody>()).ToArray())
+            foreach (var body in Engine.Active<Rigidbody>())
             {
                 body.position += body.velocity * dt;
                 body.velocity *= Mathf.Clamp01(1 - body.drag * dt);
             }
 
-            var colliders = Colliders();
+            var colliders = Engine.Active<Collider>();
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
