@@ -306,13 +306,15 @@ public class JobTests : GameTest
     {
         Play();
         Do("drag 160 300 280 300");
-        Wait(8);
+        Wait(12);
         Assert.NotEqual("0", Text("score"));
         Assert.StartsWith("screen: Menu ", Do("press menu"));
         Do("press play");
         Assert.Equal("0", Text("score"));
         Assert.Equal("100", Text("time"));
         Assert.Equal(12, Find("donuts").transform.childCount);
+        Wait(4);
+        Assert.Equal("0", Text("score"));
 
         Manager.AddTime(-100);
         Wait(1.1f);
