@@ -110,6 +110,15 @@ public class DonutEater : MonoBehaviour
         else
         {
             gameObject.GetComponent<Animator>().SetBool("isEating", false);
+
+            // A donut that was eaten or removed sends no trigger exit, so once the eater has rested
+            // the oldest waiting donut is promoted here.
+            if (!isDestroyingObject && waitingRigidbodies.Count > 0)
+            {
+                attractedRigidbody = waitingRigidbodies[0];
+                waitingRigidbodies.RemoveAt(0);
+                isAttracting = true;
+            }
         }
     }
 

@@ -25,7 +25,12 @@ public class StatePlay : Process
 
     void OnDisable()
     {
-        // Leaving play stops GameManager coroutines such as a running screen shake.
+        // Leaving play stops GameManager coroutines such as a running screen shake; as in OnEnable,
+        // GameManager may not exist.
+        if(GameManager.Instance == null)
+        {
+            return;
+        }
         GameManager.Instance.StopAllCoroutines();
     }
 

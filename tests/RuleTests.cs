@@ -83,18 +83,31 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void The_eater_queues_a_second_donut_until_the_first_leaves()
+    public void The_eater_queues_donuts_until_the_one_it_pulls_leaves_is_eaten_or_removed()
     {
         Play();
         var eater = Find("donut eater").transform;
-        DonutProperties first = Donuts[0], second = Donuts[1];
+        DonutProperties first = Donuts[0], second = Donuts[1], third = Donuts[2];
         first.transform.position = eater.position + new Vector3(2.2f, 0, 0);
         second.transform.position = eater.position + new Vector3(0, 0, -2.2f);
+        third.transform.position = eater.position + new Vector3(0, 0, 2.2f);
         Wait(0.1f);
         first.transform.position = new Vector3(-10, 0, -10);
         Wait(1.5f);
         Assert.Equal(eater.position, second.transform.position);
         Assert.True(first);
+
+        // Once the second is eaten and the eater has rested, the third is pulled.
+        Wait(12);
+        Assert.False(second);
+        Assert.Equal(eater.position, third.transform.position);
+
+        // A new game removes the third while it is pinned; the eater takes the next donut.
+        Manager.ResetGame();
+        var next = Donuts[0];
+        next.transform.position = eater.position + new Vector3(2.2f, 0, 0);
+        Wait(1);
+        Assert.Equal(eater.position, next.transform.position);
     }
 
     [Fact]
