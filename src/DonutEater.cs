@@ -126,7 +126,7 @@ public class DonutEater : MonoBehaviour
     {
         // The timer is advanced only through this call, so the donut must be held about 4 seconds
         // in FixedUpdate time before removal.
-        if (attractedRigidbody != null && IsObjectStableFor2Seconds())
+        if (attractedRigidbody != null && IsObjectStableFor4Seconds())
         {
             GameManager.Instance.RemoveDonut(attractedRigidbody.transform);
             attractedRigidbody = null;
@@ -144,11 +144,10 @@ public class DonutEater : MonoBehaviour
         isDestroyingObject = false;
     }
 
-    bool IsObjectStableFor2Seconds()
+    bool IsObjectStableFor4Seconds()
     {
         destructionTimer += Time.deltaTime; // Increment the timer
 
-        // The threshold is 4 seconds, not the 2 in the method name.
         if (destructionTimer > 4.0f)
         {
             return true; // The object has been stable for more than 4 seconds
