@@ -19,9 +19,9 @@ public class PepitasGenerator : MonoBehaviour, ICumGenerator
         // it again.
         target.transform.GetChild(0).gameObject.SetActive(true);
 
-        if (target.TryGetComponent(out DonutProperties donutRenderer))
+        if (target.TryGetComponent(out DonutProperties properties))
         {
-            donutRenderer.DoublePoint();
+            properties.DoublePoint();
         }
 
     }
