@@ -286,9 +286,9 @@ public class GameManager : MonoBehaviour
             // theta = 0.5π·5 + 0.25π.
             float theta = 0.5f * i * Mathf.PI + nbLane * 0.25f * Mathf.PI;
             // Ring radius grows by 0.55 per ring: 0.55, 1.1, 1.65 for 12 donuts.
-            Vector3 orientation = nbDonut * 0.55f * new Vector3(Mathf.Cos(theta), 0, Mathf.Sin(theta));
+            Vector3 offset = nbDonut * 0.55f * new Vector3(Mathf.Cos(theta), 0, Mathf.Sin(theta));
 
-            SpawnDonut(orientation);
+            SpawnDonut(offset);
         }
     }
 
