@@ -22,8 +22,6 @@ public class DonutEater : MonoBehaviour
 
     void Start()
     {
-        // Get the Rigidbody of the point of attraction
-        Rigidbody pointRigidbody = pointOfAttraction.GetComponent<Rigidbody>();
     }
 
     void OnTriggerEnter(Collider other)
