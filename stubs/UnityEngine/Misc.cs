@@ -56,13 +56,4 @@ namespace UnityEngine
         public static Color color;
         public static void DrawWireSphere(Vector3 center, float radius) { }
     }
-
-    // Named by a `using static` in the game's scripts; nothing of it is called.
-    public class GraphicsBuffer { }
-}
-
-namespace UnityEngine.SceneManagement
-{
-    // Imported by the game's scripts; nothing of it is called.
-    public static class SceneManager { }
 }
