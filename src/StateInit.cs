@@ -8,7 +8,7 @@ public class StateInit : Process
     void Start()
     {
         // The logo grows from zero size over one second.
-        iTween.ScaleFrom(logo, new Vector3(0, 0, 0), 1.0f);
+        iTween.ScaleFrom(logo, Vector3.zero, 1.0f);
     }
 
     void Update()
