@@ -72,7 +72,7 @@ public class CumGenerator : MonoBehaviour
     {
         if (substance != null)
         {
-            substance.gameObject.SetActive(false);
+            substance.SetActive(false);
         }
         // The substance and counter stay hidden during the walk and come back on arrival.
         healthText.gameObject.SetActive(false);
@@ -92,7 +92,7 @@ public class CumGenerator : MonoBehaviour
         {
             if (substance != null)
             {
-                substance.gameObject.SetActive(true);
+                substance.SetActive(true);
             }
             animator.SetBool("IsWalking", false);
             standBy = false;
