@@ -8,7 +8,7 @@ using Xunit;
 public class JobTests : GameTest
 {
     [Fact]
-    public void J1_Screens_follow_the_buttons_and_play_their_intros()
+    public void Screens_follow_the_buttons_and_play_their_intros()
     {
         Assert.StartsWith("screen: Init ", Program.Show());
         var logo = Find("logo").transform;
@@ -43,7 +43,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J2_Level_screen_shows_ten_cells_three_won()
+    public void Level_screen_shows_ten_cells_three_won()
     {
         Assert.StartsWith("screen: Level ", Do("press start", "press continue", "press collection", "press levels"));
         var cells = Find("content").transform;
@@ -61,7 +61,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J3_High_score_is_blank_without_a_save_and_spins_in_with_one()
+    public void High_score_is_blank_without_a_save_and_spins_in_with_one()
     {
         Do("press start", "press continue");
         Assert.Equal("", Text("highscore"));
@@ -79,7 +79,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J4_Play_starts_a_fresh_game()
+    public void Play_starts_a_fresh_game()
     {
         Play();
         Assert.Equal("100", Text("time"));
@@ -96,7 +96,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J5_Launch_follows_the_pointer_and_locks_past_the_line()
+    public void Launch_follows_the_pointer_and_locks_past_the_line()
     {
         Play();
         var donut = MainDonut;
@@ -123,7 +123,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J6_Hits_build_the_combo_and_its_image()
+    public void Hits_build_the_combo_and_its_image()
     {
         Play();
         Do("drag 160 300 280 300");
@@ -135,7 +135,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J7_Round_end_banks_the_combo_and_respawns()
+    public void Round_end_banks_the_combo_and_respawns()
     {
         Play();
         Do("drag 160 300 280 300");
@@ -155,7 +155,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8_Dispensers_come_out_on_round_two_and_coat_donuts()
+    public void Dispensers_come_out_on_round_two_and_coat_donuts()
     {
         Play();
         Rounds(1);
@@ -177,7 +177,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8a_Bouncy_lasts_fifty_hits_then_defaults_return()
+    public void Bouncy_lasts_fifty_hits_then_defaults_return()
     {
         var donut = Coat("bouncy dispenser");
         Park(Donuts[2]);
@@ -190,7 +190,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8b_Chocolate_explodes_once_after_six_hits()
+    public void Chocolate_explodes_once_after_six_hits()
     {
         var donut = Coat("chocolate dispenser");
         var other = Donuts[1];
@@ -211,7 +211,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8c_Sprinkles_double_ten_hits_then_hide()
+    public void Sprinkles_double_ten_hits_then_hide()
     {
         var donut = Coat("pepitas dispenser");
         Assert.True(donut.transform.GetChild(0).gameObject.activeSelf);
@@ -225,7 +225,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J9_Barrels_come_every_third_round_and_burst_on_the_eleventh_hit()
+    public void Barrels_come_every_third_round_and_burst_on_the_eleventh_hit()
     {
         Play();
         var spawner = Find("barrel spawner").transform;
@@ -259,7 +259,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_Eater_pulls_pins_and_eats_a_donut_then_rests()
+    public void Eater_pulls_pins_and_eats_a_donut_then_rests()
     {
         Play();
         var eater = Find("donut eater").transform;
@@ -288,7 +288,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_Game_over_shows_the_score_stops_time_and_saves_it()
+    public void Game_over_shows_the_score_stops_time_and_saves_it()
     {
         Play();
         Rounds(1);
@@ -302,7 +302,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_Menu_and_replay_start_a_fresh_game()
+    public void Menu_and_replay_start_a_fresh_game()
     {
         Play();
         Do("drag 160 300 280 300");
@@ -325,7 +325,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_Decorations_move_the_menu_art()
+    public void Decorations_move_the_menu_art()
     {
         Do("press start", "press continue");
         Wait(0.4f);
