@@ -20,10 +20,6 @@ public class DonutEater : MonoBehaviour
     private bool isDestroyingObject = false; // Flag to track if the object is being destroyed
     private float destructionTimer = 0f; // Timer to measure the time since the object was attracted
 
-    void Start()
-    {
-    }
-
     void OnTriggerEnter(Collider other)
     {
         // Donuts entering during the 7-second cooldown are neither pulled nor queued.
